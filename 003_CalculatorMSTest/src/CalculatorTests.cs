@@ -31,6 +31,19 @@ namespace Calculator.MSTest
         }
     }
 
+    [TestClass]
+    public class AddingNumbersThatCauseOverflowToACalculatorReadyToRunShouldThrowOverflowException : UnitTest<Calculator, int>
+    {
+        [TestMethod]
+        public override void Run()
+        {
+            // The one set-up step is a collection; the calculator comes from the steps it registers.
+            GivenThat<CalculatorIsReadyToRun>()
+                .When<AddingTwoNumbers>(int.MaxValue, 1)
+                .ThenThrow<OverflowException>();
+        }
+    }
+
     public class CalculatorIsDefaultConstructed : IInitializer<Calculator>
     {
         public void SetUp(ref Calculator calculator)
