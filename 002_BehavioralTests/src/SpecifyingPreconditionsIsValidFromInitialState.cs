@@ -325,9 +325,13 @@ namespace Behavioral.Tests
                 // mark that as a failure.
                 Assert.Fail();
             }
+            catch (AssertionException)
+            {
+                throw;
+            }
             catch(Exception)
             {
-                // Any exception reaching this handler ends the test as passed.
+                // Any other exception reaching this handler ends the test as passed.
                 Assert.Pass();
             }
         }
