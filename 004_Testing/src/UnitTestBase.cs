@@ -113,7 +113,7 @@ namespace Testing
                     // generic assertions like ExceptionThrown<T> can be matched. The type must
                     // equal the thrown type exactly, so a subclass of the expected exception stays
                     // unhandled.
-                    var expectedType = assertion.GetType().GetGenericArguments()[0];
+                    var expectedType = assertion.GetType().GetGenericArguments().FirstOrDefault();
                     if (expectedType == exception.GetType())
                     {
                         handled = true;

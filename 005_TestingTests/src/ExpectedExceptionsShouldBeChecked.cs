@@ -13,6 +13,25 @@ namespace Testing.Tests
         }
     }
 
+    public class ACounterWithAnExceptionCheckThatIsNotGenericShouldThrow : UnitTest<Counter>
+    {
+        public ACounterWithAnExceptionCheckThatIsNotGenericShouldThrow()
+        {
+            GivenThat<CounterIsCreated>();
+            When(counter => throw new InvalidOperationException());
+            Then(new ExceptionIsNotNull());
+            ThenThrow<InvalidOperationException>();
+        }
+    }
+
+    public class ExceptionIsNotNull : IAssertion<Exception>
+    {
+        public void Verify(Exception exceptionThrown)
+        {
+            Assert.IsNotNull(exceptionThrown);
+        }
+    }
+
     [Explicit("Meant to fail: run by ExpectedExceptionsShouldBeChecked")]
     public class ACounterThatThrowsNothing : UnitTest<Counter>
     {
