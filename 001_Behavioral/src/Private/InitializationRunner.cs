@@ -39,6 +39,7 @@ namespace Behavioral.Private
             if (initializer is IAction<TTarget>)
             {
                 ((IAction<TTarget>)initializer).Execute(target);
+                return;
             }
 
             // An IAction<,> does not derive from IInitializer<>, so it has to be found and invoked
