@@ -77,9 +77,9 @@ namespace Behavioral
         public static TContext GetContext<TContext>(this IContextGetter contextGetter, string name)
         {
             var result = default(TContext);
-            var summator = new KeyValuePair<Type, string>(typeof (TContext), name);
-            if (NamedContextDictionary.ContainsKey(summator))
-                result = (TContext) NamedContextDictionary[summator];
+            var key = new KeyValuePair<Type, string>(typeof (TContext), name);
+            if (NamedContextDictionary.ContainsKey(key))
+                result = (TContext) NamedContextDictionary[key];
 
             return result;
         }
