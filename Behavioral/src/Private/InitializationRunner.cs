@@ -135,17 +135,15 @@ namespace Behavioral.Private
             // A type with none of the expected interfaces does nothing here.
             if (contextualInterface != null)
             {
-                var contextType = contextualInterface.GetGenericArguments();
+                var genericArguments = contextualInterface.GetGenericArguments();
 
                 // Ensure sensible number of generic types
-                if (contextType.Length == 1)
+                if (genericArguments.Length == 1)
                 {
-                    var contextParameter = contextType[0];
+                    var contextParameter = genericArguments[0];
 
                     // A context type that was never set is passed as null.
-                    var result = this.GetContext(contextParameter);
-
-                    var parameterObject = new[] { result };
+                    var parameterObject = new[] { this.GetContext(contextParameter) };
 
                     // Invoking through the closed interface type rather than the concrete type
                     // reaches explicit interface implementations as well.
