@@ -62,8 +62,7 @@ namespace Behavioral
             if (exceptionThrown != null)
                 throw exceptionThrown;
 
-            var assertionRaw = Activator.CreateInstance(typeof(TAssertion), constructorParameters);
-            var assertion = assertionRaw as IAssertion<TTarget, TReturnType>;
+            var assertion = Activator.CreateInstance(typeof(TAssertion), constructorParameters) as IAssertion<TTarget, TReturnType>;
 
             // A constructed type that does not implement IAssertion<TTarget, TReturnType> leaves
             // this null.
@@ -101,8 +100,7 @@ namespace Behavioral
 
         IExpectationFluent<TTarget, TReturnType> IInitializationFluent<TTarget, TReturnType>.When<TAction>(params object[] args)
         {
-            var actionRaw = Activator.CreateInstance(typeof(TAction), args);
-            var action = actionRaw as IAction<TTarget, TReturnType>;
+            var action = Activator.CreateInstance(typeof(TAction), args) as IAction<TTarget, TReturnType>;
 
             ((IInitializationFluent<TTarget, TReturnType>) this).When(target => action.Execute(this.target));
 

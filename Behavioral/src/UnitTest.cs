@@ -52,8 +52,7 @@ namespace Behavioral
             if (exceptionThrown != null)
                 throw exceptionThrown;
 
-            var assertionRaw = Activator.CreateInstance(typeof (TAssertion), constructorParameters);
-            var assertion = assertionRaw as IAssertion<TTarget>;
+            var assertion = Activator.CreateInstance(typeof (TAssertion), constructorParameters) as IAssertion<TTarget>;
 
             // A constructed type that does not implement IAssertion<TTarget> leaves this null.
             assertion.Verify(target);
@@ -105,8 +104,7 @@ namespace Behavioral
 
         IExpectationFluent<TTarget> IInitializationFluent<TTarget>.When<TAction>(params object[] args)
         {
-            var actionRaw = Activator.CreateInstance(typeof(TAction), args);
-            var action = actionRaw as IAction<TTarget>;
+            var action = Activator.CreateInstance(typeof(TAction), args) as IAction<TTarget>;
 
             ((IInitializationFluent<TTarget>) this).When(target => action.Execute(this.target));
 

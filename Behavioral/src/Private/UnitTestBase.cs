@@ -64,8 +64,7 @@ namespace Behavioral.Private
 
         protected void Initialize(Type initializerType, params object[] constructorParameters)
         {
-            var initializerRaw = Activator.CreateInstance(initializerType, constructorParameters);
-            var initializer = initializerRaw as IInitializerMarker;
+            var initializer = Activator.CreateInstance(initializerType, constructorParameters) as IInitializerMarker;
             
             // Handlers are stored before SetUp runs so a step that fails can still receive its own
             // tear-down and error callbacks.
