@@ -62,8 +62,7 @@ namespace Testing
 
         protected void ThenThrow<TException>() where TException : Exception
         {
-            var assertion = Activator.CreateInstance(typeof(Testing.Assertions.ExceptionThrown<TException>)) as IAssertion<Exception>;
-            exceptionAssertions.Add(assertion);
+            exceptionAssertions.Add(new Assertions.ExceptionThrown<TException>());
         }
 
         /// <summary>
