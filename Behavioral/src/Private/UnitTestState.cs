@@ -42,7 +42,7 @@ namespace Behavioral.Private
 
     // Defines the decorators interface for the When and Then methods defined with a
     // specific return type declared (Func&lt;TTarget, TReturnType&gt;, &lt;TAction&gt;,
-    // or &lt;!TAssertion&gt;.
+    // or &lt;TAssertion&gt;.
     internal interface IUnitTestState<TTarget, TReturnType> : IUnitTestStateBase<TTarget>
     {
         /// <summary>
